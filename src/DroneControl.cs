@@ -93,8 +93,8 @@ public class DroneControl : MonoBehaviour
 			lRigidbody.useGravity = false;
 			
 			// Moves in the drone's yaw frame; e.g. rotation_angle 90 turns a forward tilt into
-			// sideways motion. Throttle is negated on the Y axis.
-			transform.position += Quaternion.Euler(0,rotation_angle,0) *  new Vector3(lTilt_LR * DirectMoveSpeed * Time.deltaTime, -lThrottle * DirectMoveRiseSpeed * Time.deltaTime, -lTilt_FR * DirectMoveSpeed * Time.deltaTime);
+			// sideways motion.
+			transform.position += Quaternion.Euler(0,rotation_angle,0) *  new Vector3(lTilt_LR * DirectMoveSpeed * Time.deltaTime, lThrottle * DirectMoveRiseSpeed * Time.deltaTime, -lTilt_FR * DirectMoveSpeed * Time.deltaTime);
 
 			transform.localEulerAngles = new Vector3(-lTilt_FR * tilt_fr_mult, rotation_angle, lTilt_LR * tilt_lr_mult);
 		}

@@ -91,7 +91,7 @@ public class RaceControl : MonoBehaviour
 			// Update rives information
 			LapTime += Time.deltaTime;
 			RaceTime += Time.deltaTime;
-			// Shows laps still to run after the current one.
+			// Shows laps still to run, the current one included.
 			InfoScreen.text = "Lap Time: " + LapTime.ToString("00.00") + "\nRace Time: " + RaceTime.ToString("00.00") + "\nLeps Left: " + laps.ToString("0");
 		}
 
@@ -142,19 +142,19 @@ public class RaceControl : MonoBehaviour
 				// Reset before the lap check, so the first hoop is active again whether the race
 				// continues or ends.
 				CheckpointIndex = 0;
+				//reduce number of laps
+				laps--;
+				//check if lap was better then best lap
+				if(BestLap <= 0 || BestLap > LapTime)
+				{
+					//update best lap
+					BestLap = LapTime;
+				}
 				//check if player didn't win yet
 				if(laps > 0)
 				{
-					//reduce number of laps
-					laps--;
 					//make first checkpoint active again
 					ChangeMaterial(Checkpoints[CheckpointIndex], HoopActive, BallActive);
-					//check if lap was better then best lap
-					if(BestLap <= 0 || BestLap > LapTime)
-					{
-						//update best lap
-						BestLap = LapTime;
-					}
 					//update old lap time
 					LapTime = 0;
 				}
@@ -175,6 +175,8 @@ public class RaceControl : MonoBehaviour
 					RestartButton.SetActive(true);
 				}
 			}
+			//follow the active hoop
+			NextWaypoint = Checkpoints[CheckpointIndex];
 		}
 	}
 	public void LoadScene(string SceneName)
