@@ -68,9 +68,9 @@ public class Host
 				case "key": Input.keysDown.Add(Enum.Parse<KeyCode>(word[1])); break;
 				case "hit": Drone.gameObject.SendMessage("OnTriggerEnter", Hoops[int.Parse(word[1])].GetComponent<Collider>()); break;
 				case "bump": Drone.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = Hoops[int.Parse(word[1])] }); break;
-				case "click" when line.Trim() == "click Restart": Race.LoadScene("Race"); break;
-				case "click" when line.Trim() == "click Easy": Drone.SetEasyMode(); break;
-				case "click" when line.Trim() == "click Physics": Drone.SetPhysicMode(); break;
+				case "click" when word[1] == "Restart": Race.LoadScene("Race"); break;
+				case "click" when word[1] == "Easy": Drone.SetEasyMode(); break;
+				case "click" when word[1] == "Physics": Drone.SetPhysicMode(); break;
 				default: throw new FormatException();
 			}
 		}
