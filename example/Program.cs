@@ -90,7 +90,7 @@ public class Host
 		Time.deltaTime = seconds;
 		for (int i = 0; i < count; i++)
 		{
-			// Forces act for one physics step.
+			// Shows the forces that the frame adds for the physics steps, one every Time.fixedDeltaTime.
 			Body.force = Body.torque = default;
 			foreach (var behaviour in behaviours)
 				behaviour.SendMessage("Update");

@@ -101,12 +101,13 @@ public class DroneControl : MonoBehaviour
 		else
 		{
 			// Thrust is relative, so it follows the drone's tilt and a tilted drone drifts
-			// sideways.
-			lRigidbody.AddRelativeForce(Trust);
+			// sideways. Forces added in Update act in the next physics step, so each is scaled to the
+			// frame's share of a step: a step gets the same thrust and torque at any frame rate.
+			lRigidbody.AddRelativeForce(Trust * (Time.deltaTime / Time.fixedDeltaTime));
 			lRigidbody.useGravity = true;
 
 			if(ApplyTorgue)
-				lRigidbody.AddTorque(lRigidbody.rotation * new Vector3(-lTilt_FR * TorgueMult, lTurn * TorgueMult,-lTilt_LR * TorgueMult));
+				lRigidbody.AddTorque(lRigidbody.rotation * new Vector3(-lTilt_FR * TorgueMult, lTurn * TorgueMult,-lTilt_LR * TorgueMult) * (Time.deltaTime / Time.fixedDeltaTime));
 			else
 				lRigidbody.rotation = Quaternion.AngleAxis(rotation_angle, Vector3.up) * Quaternion.AngleAxis(lTilt_LR * tilt_lr_mult, Vector3.forward) * Quaternion.AngleAxis(lTilt_FR * tilt_fr_mult , Vector3.left);
 		}

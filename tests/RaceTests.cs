@@ -99,10 +99,14 @@ public class RaceTests
 		Near(-1, 0, 0, host.Body.rotation * Vector3.up);
 		Run("click Physics", "axis Turn 1", "axis Tilt_LR 0.5", "axis Tilt_FR 0.25");
 		host.Body.rotation = Quaternion.Euler(0, 0, 90);
-		Run("frames 1 0.1");
+		Run("frames 1 0.02");
 		Assert.True(host.Body.useGravity);
 		Near(-10.8f, 0, 0, host.Body.force);
 		Near(-1, -0.25f, -0.5f, host.Body.torque);
+		// A frame of half a physics step adds half of each, so the step's thrust is the same.
+		Run("frames 1 0.01");
+		Near(-5.4f, 0, 0, host.Body.force);
+		Near(-0.5f, -0.125f, -0.25f, host.Body.torque);
 	}
 
 	[Fact]

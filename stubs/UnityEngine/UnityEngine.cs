@@ -46,7 +46,8 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
 	}
 
-	public static class Time { public static float deltaTime; }
+	// fixedDeltaTime is the physics step, the engine's default of 0.02 s.
+	public static class Time { public static float deltaTime, fixedDeltaTime = 0.02f; }
 
 	// Records what the scripts asked, for the host to act on.
 	public static class Application
