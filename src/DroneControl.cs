@@ -114,10 +114,10 @@ public class DroneControl : MonoBehaviour
 		
 	}
 
-	void OnTriggerEnter(Collider collision ) 
+	void OnTriggerEnter(Collider other ) 
 	{
 		// Hoops may be triggers or solid colliders; both kinds report the hit to the race logic.
-		iRaceControl.DroneCollision(collision.gameObject);
+		iRaceControl.DroneCollision(other.gameObject);
 	}
 	void OnCollisionEnter(Collision collision)
     {
