@@ -103,11 +103,12 @@ public class DroneControl : MonoBehaviour
 			// Thrust is relative, so it follows the drone's tilt and a tilted drone drifts
 			// sideways. Forces added in Update act in the next physics step, so each is scaled to the
 			// frame's share of a step: a step gets the same thrust and torque at any frame rate.
-			lRigidbody.AddRelativeForce(Trust * (Time.deltaTime / Time.fixedDeltaTime));
+			float lStepShare = Time.deltaTime / Time.fixedDeltaTime;
+			lRigidbody.AddRelativeForce(Trust * lStepShare);
 			lRigidbody.useGravity = true;
 
 			if(ApplyTorgue)
-				lRigidbody.AddTorque(lRigidbody.rotation * new Vector3(-lTilt_FR * TorgueMult, lTurn * TorgueMult,-lTilt_LR * TorgueMult) * (Time.deltaTime / Time.fixedDeltaTime));
+				lRigidbody.AddTorque(lRigidbody.rotation * new Vector3(-lTilt_FR * TorgueMult, lTurn * TorgueMult,-lTilt_LR * TorgueMult) * lStepShare);
 			else
 				lRigidbody.rotation = Quaternion.AngleAxis(rotation_angle, Vector3.up) * Quaternion.AngleAxis(lTilt_LR * tilt_lr_mult, Vector3.forward) * Quaternion.AngleAxis(lTilt_FR * tilt_fr_mult , Vector3.left);
 		}
